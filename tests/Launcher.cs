@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -27,6 +28,34 @@ namespace RenreVik.Tests
         public static T member<T>(MainForm form, String name)
         {
             return (T)typeof(MainForm).GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
+        }
+
+        public static void click(MainForm form, String button)
+        {
+            ((Button)form.Controls[button]).PerformClick();
+        }
+
+        /// <summary>
+        /// Kills the servers that a failed test left running, so that the next one finds their ports free.
+        /// </summary>
+        public static void killServers(MainForm form)
+        {
+            foreach (String name in new String[] { "mysqlProc", "tomcatProc" })
+            {
+                Process server = member<Process>(form, name);
+                try
+                {
+                    if (server != null && !server.HasExited)
+                    {
+                        server.Kill();
+                        server.WaitForExit();
+                    }
+                }
+                catch (InvalidOperationException)
+                {
+                    // The launcher made the Process, but it never started.
+                }
+            }
         }
 
         public static String messages(MainForm form)
