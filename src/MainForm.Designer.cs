@@ -12,6 +12,8 @@ namespace RenreVik
         private System.Windows.Forms.WebBrowser wbLink;
         private System.Windows.Forms.RichTextBox messageBox;
         private System.Windows.Forms.Label dorvevikLink;
+        private System.Windows.Forms.ContextMenuStrip notifyMenu;
+        private System.Windows.Forms.ToolStripMenuItem showWindowMenu;
         /// <summary>
         /// Clean up any resources being used.
         /// </summary>
@@ -41,6 +43,9 @@ namespace RenreVik
             this.wbLink = new System.Windows.Forms.WebBrowser();
             this.messageBox = new System.Windows.Forms.RichTextBox();
             this.dorvevikLink = new System.Windows.Forms.Label();
+            this.notifyMenu = new System.Windows.Forms.ContextMenuStrip(this.components);
+            this.showWindowMenu = new System.Windows.Forms.ToolStripMenuItem();
+            this.notifyMenu.SuspendLayout();
             this.SuspendLayout();
 
             // 
@@ -68,10 +73,26 @@ namespace RenreVik
             // 
             // notifyIcon
             // 
+            this.notifyIcon.ContextMenuStrip = this.notifyMenu;
             this.notifyIcon.Icon = ((System.Drawing.Icon)(resources.GetObject("notifyIcon.Icon")));
             this.notifyIcon.Text = "星河物业管理系统";
             this.notifyIcon.Visible = true;
             this.notifyIcon.MouseClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseClick);
+            this.notifyIcon.MouseDoubleClick += new System.Windows.Forms.MouseEventHandler(this.notifyIcon_MouseDoubleClick);
+            // 
+            // notifyMenu
+            // 
+            this.notifyMenu.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.showWindowMenu});
+            this.notifyMenu.Name = "notifyMenu";
+            this.notifyMenu.Size = new System.Drawing.Size(125, 26);
+            // 
+            // showWindowMenu
+            // 
+            this.showWindowMenu.Name = "showWindowMenu";
+            this.showWindowMenu.Size = new System.Drawing.Size(124, 22);
+            this.showWindowMenu.Text = "显示窗口";
+            this.showWindowMenu.Click += new System.EventHandler(this.showWindowMenu_Click);
             // 
             // wbLink
             // 
@@ -124,6 +145,7 @@ namespace RenreVik
             this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.MainForm_FormClosing);
             this.Load += new System.EventHandler(this.MainForm_Load);
             this.SizeChanged += new System.EventHandler(this.MainForm_SizeChanged);
+            this.notifyMenu.ResumeLayout(false);
             this.ResumeLayout(false);
             this.PerformLayout();
 

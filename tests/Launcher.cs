@@ -58,6 +58,17 @@ namespace RenreVik.Tests
             }
         }
 
+        /// <summary>
+        /// Whether the form's window is mapped on the display. Under Mono a form that was hidden while
+        /// minimized and is then shown and restored reads Visible false, although its window is back.
+        /// </summary>
+        public static Boolean onScreen(Form form)
+        {
+            Type hwnd = typeof(Form).Assembly.GetType("System.Windows.Forms.Hwnd");
+            Object window = hwnd.GetMethod("ObjectFromHandle").Invoke(null, new Object[] { form.Handle });
+            return (Boolean)hwnd.GetProperty("Mapped").GetValue(window, null);
+        }
+
         public static String messages(MainForm form)
         {
             return form.Controls["messageBox"].Text;
