@@ -110,11 +110,11 @@ namespace RenreVik
                 // install path.
                 StreamWriter sr = new StreamWriter(currentPath + @"\dorvevik\ext\db\backup.bat");
                 // Script arguments: %1 user, %2 password, %3 database, %4 dump file.
-                sr.WriteLine(currentPath + @"\system\mysql\bin\mysqldump -u%1 -p%2 %3 > %4");
+                sr.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysqldump"" -u%1 -p%2 %3 > %4");
                 sr.Close();
 
                 sr = new StreamWriter(currentPath + @"\dorvevik\ext\db\recovery.bat");
-                sr.WriteLine(currentPath + @"\system\mysql\bin\mysql -u%1 -p%2 %3 < %4");
+                sr.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysql"" -u%1 -p%2 %3 < %4");
                 sr.Close();
 
                 messageBox.AppendText("【初始化】成功！" + "\r\n");
@@ -144,10 +144,12 @@ namespace RenreVik
                 mysqlProc.StartInfo.Arguments = mysqlArgs;
                 // Exited is raised only when EnableRaisingEvents is true.
                 mysqlProc.EnableRaisingEvents = true;
+                // Exited is raised on the form's thread, as its handler writes to the message box.
+                mysqlProc.SynchronizingObject = this;
                 mysqlProc.Exited += new EventHandler(mySqlProcessExit);
 
                 //启动Mysql进程
-                messageBox.AppendText("【数据库】启动．．．");
+                appendMessage("【数据库】启动．．．");
                 mysqlProc.Start();
 
                 //等待进程启动
@@ -156,25 +158,25 @@ namespace RenreVik
                 for (int i = 0; i < totalLoops; i++)
                 {
                     Thread.Sleep(1000);
-                    messageBox.AppendText("．");
+                    appendMessage("．");
                     if (mysqlProc.HasExited)
                     {
                         break;
                     }
                 }
-                messageBox.AppendText("\r\n");
+                appendMessage("\r\n");
                 if (mysqlProc.HasExited)
                 {
-                    messageBox.AppendText("【数据库】启动失败。" + "\r\n");
+                    appendMessage("【数据库】启动失败。" + "\r\n");
                     return false;
                 }
 
-                messageBox.AppendText("【数据库】启动成功！" + "\r\n");
+                appendMessage("【数据库】启动成功！" + "\r\n");
                 return true;
             }
             catch (Exception ex)
             {
-                messageBox.AppendText("【数据库】启动失败：" + ex.Message + "\r\n");
+                appendMessage("【数据库】启动失败：" + ex.Message + "\r\n");
                 return false;
             }
         }
@@ -202,7 +204,7 @@ namespace RenreVik
                 tempProc.StartInfo.FileName = mysqlFileName;
                 tempProc.StartInfo.Arguments = mysqlArgs;
 
-                messageBox.AppendText("【数据库】停止．．．" + "\r\n");
+                appendMessage("【数据库】停止．．．" + "\r\n");
                 //阻塞等待命令返回
                 tempProc.Start();
                 // Reading all output before WaitForExit keeps a full redirected pipe from blocking
@@ -214,7 +216,7 @@ namespace RenreVik
             }
             catch (Exception ex)
             {
-                messageBox.AppendText("【数据库】停止失败：" + ex.Message + "\r\n");
+                appendMessage("【数据库】停止失败：" + ex.Message + "\r\n");
             }
         }
 
@@ -228,7 +230,7 @@ namespace RenreVik
         /// </summary>
         private void stopTomcat()
         {
-            messageBox.AppendText("【服务器】停止．．．" + "\r\n");
+            appendMessage("【服务器】停止．．．" + "\r\n");
             try
             {
                 // The window is closed first, and Kill runs only if the process is still alive.
@@ -256,8 +258,8 @@ namespace RenreVik
                 tomcatProc = new Process();
                 String serverPath = currentPath + "\\system\\server";
                 String jrePath = serverPath + "\\jre";
-                tomcatProc.StartInfo.EnvironmentVariables.Add("CATALINA_HOME", serverPath);
-                tomcatProc.StartInfo.EnvironmentVariables.Add("JRE_HOME", jrePath);
+                tomcatProc.StartInfo.EnvironmentVariables["CATALINA_HOME"] = serverPath;
+                tomcatProc.StartInfo.EnvironmentVariables["JRE_HOME"] = jrePath;
 
                 // "run" keeps the server in the foreground of the console this process owns,
                 // instead of opening a separate window.
@@ -269,9 +271,10 @@ namespace RenreVik
                 tomcatProc.StartInfo.CreateNoWindow = false;
 
                 tomcatProc.EnableRaisingEvents = true;
+                tomcatProc.SynchronizingObject = this;
                 tomcatProc.Exited += new EventHandler(tomcatProcessExit);
 
-                messageBox.AppendText("【服务器】启动．．．");
+                appendMessage("【服务器】启动．．．");
                 tomcatProc.Start();
 
                 //等待控制台窗口出现后将其隐藏
@@ -292,25 +295,25 @@ namespace RenreVik
                 for (int i = 0; i < totalLoops; i++)
                 {
                     Thread.Sleep(1000);
-                    messageBox.AppendText("．");
+                    appendMessage("．");
                     if (tomcatProc.HasExited)
                     {
                         break;
                     }
                 }
-                messageBox.AppendText("\r\n");
+                appendMessage("\r\n");
                 if (tomcatProc.HasExited)
                 {
-                    messageBox.AppendText("【服务器】启动失败。" + "\r\n");
+                    appendMessage("【服务器】启动失败。" + "\r\n");
                     return false;
                 }
 
-                messageBox.AppendText("【服务器】启动成功！" + "\r\n");
+                appendMessage("【服务器】启动成功！" + "\r\n");
                 return true;
             }
             catch (Exception ex)
             {
-                messageBox.AppendText("【服务器】启动失败：" + ex.Message + "\r\n");
+                appendMessage("【服务器】启动失败：" + ex.Message + "\r\n");
                 return false;
             }
         }
@@ -324,22 +327,23 @@ namespace RenreVik
 
         private void startService()
         {
-            startBnt.Enabled = false;
+            setEnabled(startBnt, false);
             // The web server starts only after the database passes its check. On either failure
-            // only Start is enabled again.
+            // only Start is enabled again, and a database that did start is stopped first.
             if (!startMysql())
             {
-                startBnt.Enabled = true;
+                setEnabled(startBnt, true);
                 return;
             }
 
             if (!startTomcat())
             {
-                startBnt.Enabled = true;
+                stopMysql();
+                setEnabled(startBnt, true);
                 return;
             }
 
-            stopBnt.Enabled = true;
+            setEnabled(stopBnt, true);
         }
 
         private void stopBnt_Click(object sender, EventArgs e)
@@ -350,11 +354,29 @@ namespace RenreVik
 
         private void stopService()
         {
-            stopBnt.Enabled = false;
+            setEnabled(stopBnt, false);
             // This is the reverse of the start order: web server first, then the database.
             stopTomcat();
             stopMysql();
-            startBnt.Enabled = true;
+            setEnabled(startBnt, true);
+        }
+
+        /// <summary>
+        /// 在界面线程上追加消息
+        /// </summary>
+        private void appendMessage(String message)
+        {
+            // The services start and stop on worker threads, and a control may only be changed on
+            // the thread that created it.
+            messageBox.Invoke(new Action<String>(messageBox.AppendText), message);
+        }
+
+        /// <summary>
+        /// 在界面线程上设置按钮状态
+        /// </summary>
+        private void setEnabled(Button button, Boolean enabled)
+        {
+            button.Invoke(new Action(delegate { button.Enabled = enabled; }));
         }
 
         /// <summary>

@@ -19,6 +19,8 @@ namespace RenreVik.Tests
         /// </summary>
         public static MainForm open()
         {
+            // As on Windows under a debugger, a control touched from another thread throws.
+            Control.CheckForIllegalCrossThreadCalls = true;
             MainForm form = new MainForm();
             form.Show();
             Application.DoEvents();

@@ -34,9 +34,9 @@ namespace RenreVik.Tests
                 using (Launcher.open())
                 {
                 }
-                Assert.Equal(folder.Root + @"\system\mysql\bin\mysqldump -u%1 -p%2 %3 > %4" + Environment.NewLine,
+                Assert.Equal("\"" + folder.Root + @"\system\mysql\bin\mysqldump"" -u%1 -p%2 %3 > %4" + Environment.NewLine,
                     File.ReadAllText(folder["dorvevik/ext/db/backup.bat"]));
-                Assert.Equal(folder.Root + @"\system\mysql\bin\mysql -u%1 -p%2 %3 < %4" + Environment.NewLine,
+                Assert.Equal("\"" + folder.Root + @"\system\mysql\bin\mysql"" -u%1 -p%2 %3 < %4" + Environment.NewLine,
                     File.ReadAllText(folder["dorvevik/ext/db/recovery.bat"]));
             }
         }
