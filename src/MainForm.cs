@@ -62,11 +62,11 @@ namespace RenreVik
         /// </summary>
         private Boolean isRunning()
         {
-            Process[] myProcess = Process.GetProcesses();
-            foreach (Process prc in myProcess)
+            Process[] processes = Process.GetProcesses();
+            foreach (Process prc in processes)
             {
                 if (prc.Id != Process.GetCurrentProcess().Id && 
-                    prc.ProcessName.ToString().Equals(Process.GetCurrentProcess().ProcessName.ToString()))
+                    prc.ProcessName.Equals(Process.GetCurrentProcess().ProcessName))
                 {
                     return true;
                 }
