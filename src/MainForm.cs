@@ -108,14 +108,14 @@ namespace RenreVik
             {
                 // Both scripts are overwritten on each launch, so they always hold the current
                 // install path.
-                StreamWriter sr = new StreamWriter(currentPath + @"\dorvevik\ext\db\backup.bat");
+                StreamWriter writer = new StreamWriter(currentPath + @"\dorvevik\ext\db\backup.bat");
                 // Script arguments: %1 user, %2 password, %3 database, %4 dump file.
-                sr.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysqldump"" -u%1 -p%2 %3 > %4");
-                sr.Close();
+                writer.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysqldump"" -u%1 -p%2 %3 > %4");
+                writer.Close();
 
-                sr = new StreamWriter(currentPath + @"\dorvevik\ext\db\recovery.bat");
-                sr.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysql"" -u%1 -p%2 %3 < %4");
-                sr.Close();
+                writer = new StreamWriter(currentPath + @"\dorvevik\ext\db\recovery.bat");
+                writer.WriteLine("\"" + currentPath + @"\system\mysql\bin\mysql"" -u%1 -p%2 %3 < %4");
+                writer.Close();
 
                 messageBox.AppendText("【初始化】成功！" + "\r\n");
             }
