@@ -154,7 +154,8 @@ namespace RenreVik
 
                 //等待进程启动
                 int totalLoops = 5;
-                // Same check for the database, over five seconds.
+                // Up to five one-second checks. An exit inside that window counts as a failed
+                // start; otherwise the database is taken as running.
                 for (int i = 0; i < totalLoops; i++)
                 {
                     Thread.Sleep(1000);
